@@ -165,6 +165,7 @@ public class GameControll : MonoBehaviour {
 						break;
 					case "logo_anim_waiting":
 						targetAnimLogo = "logo_anim_idle";
+						logoIdleTimer = 0;
 						break;
 					case "end_game_happy":
 						targetAnimLogo = "end_game_happy_idle";

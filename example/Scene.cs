@@ -80,7 +80,7 @@ public class Scene {
 		mCam.trapChangeDistSpeedPerCU = 10f;
 		mCam.trapDistRnd = 100f;
 		mCam.firstTrapDist = 1200f;
-		mCam.firstTrapDistHelp = 2000f;
+		mCam.firstTrapDistHelp = 2300f;
 		mCam.moveTrapSpeed = new Vector2(100f, 250f);
 		mCam.flyTrapSpeed = 300f;
 		mCam.trapFlyRotateSpeed = 180f;

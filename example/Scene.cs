@@ -93,9 +93,9 @@ public class Scene {
 		mCam.doubleMoveTrapSpeed = new Vector2(100f, 200f);
 		mCam.doubleHitTrapSpeed = new Vector2(300f, 500f);
 		mCam.doubleTimer = 0.5f;
-		mCam.closeLineTrapSpeed = new Vector2(400f, 600f);
-		mCam.closeLineStartWaitTimer = new Vector2(0.2f, 0.6f);
-		mCam.closeLineWaitTimer = new Vector2(0.1f, 0.3f);
+		mCam.closeLineTrapSpeed = new Vector2(1500f, 2000f);
+		mCam.closeLineStartWaitTimer = new Vector2(0.1f, 0.3f);
+		mCam.closeLineWaitTimer = new Vector2(0.05f, 0.15f);
 		mCam.flyTrapRandomSpeed = new Vector2(200f, 400f);
 		mCam.flyTrapRandomWaitTimer = new Vector2(0.5f, 1.5f);
 		mCam.moveTrapRandomSpeed = new Vector2(100f, 300f);

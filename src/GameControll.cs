@@ -659,6 +659,9 @@ public class GameControll : MonoBehaviour {
 	/// Вернуть всё в дефолт
 	/// </summary>
 	public void RestoreWindYes() {
+		save.ResetProgress();
+		// ChangeGold показывает золото и сохраняет сброс
+		ChangeGold(0);
 		RestoreWindNo();
 	}
 	/// <summary>

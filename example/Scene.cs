@@ -238,8 +238,8 @@ public class Scene {
 		ui[32] = Obj("run frame", c);
 		ui[33] = Obj("rate window", c, 540f, 945f);
 		Obj("panel", ui[33].transform);
-		WithText("yes button", ui[33].transform, 400f, 800f);
-		WithText("later button", ui[33].transform, 680f, 800f);
+		WithText("yes button", ui[33].transform, 400f, 800f, "yes");
+		WithText("later button", ui[33].transform, 680f, 800f, "later");
 		Obj("question", ui[33].transform).AddComponent<TextMeshProUGUI>();
 		ui[34] = Obj("help", c, 540f, 945f);
 		ui[34].AddComponent<Animator>();
@@ -260,9 +260,9 @@ public class Scene {
 	}
 
 	// An element whose first child holds its text
-	private static GameObject WithText(string name, Transform parent, float x, float y) {
+	private static GameObject WithText(string name, Transform parent, float x, float y, string textName = "text") {
 		GameObject o = Obj(name, parent, x, y);
-		Obj("text", o.transform, x, y).AddComponent<TextMeshProUGUI>();
+		Obj(textName, o.transform, x, y).AddComponent<TextMeshProUGUI>();
 		return o;
 	}
 }

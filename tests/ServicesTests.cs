@@ -70,7 +70,7 @@ public class ServicesTests {
 			}
 		}
 		string screen = g.host.ScreenText();
-		Assert.Contains("[33] rate window | yes button: Оценить | later button: Позже | question: Нравится игра? Оцените её!", screen);
+		Assert.Contains("[33] rate window | yes: Оценить | later: Позже | question: Нравится игра? Оцените её!", screen);
 		Assert.Contains("open url: market://details?id=com.example.game", Output(g, "YesRateGame true"));
 		Assert.DoesNotContain("[33]", g.host.ScreenText());
 		Assert.Contains("open url: https://vk.com/example_studio", Output(g, "OpenVK"));

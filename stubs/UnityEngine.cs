@@ -26,7 +26,6 @@ namespace UnityEngine {
 			this.name = name;
 			transform = rect ? new RectTransform() : new Transform();
 			Attach(transform);
-			PlayerLoop.objects.Add(this);
 		}
 
 		public void SetActive(bool value) { active = value; }
@@ -70,12 +69,10 @@ namespace UnityEngine {
 
 	/// <summary>The host's part of the player loop.</summary>
 	public static class PlayerLoop {
-		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 
 		/// <summary>Forgets the previous scene and the engine's global state.</summary>
 		public static void Clear() {
-			objects.Clear();
 			behaviours.Clear();
 			Camera.main = null;
 			Time.timeScale = 1f;

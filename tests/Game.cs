@@ -21,8 +21,17 @@ public class Game {
 	// GD as a new process has it
 	private static readonly Dictionary<FieldInfo, object> gdAtStart = typeof(GD).GetFields(BindingFlags.Public | BindingFlags.Static).ToDictionary(f => f, f => Copy(f.GetValue(null)));
 
+	// The save files of the tests, removed when they end
+	private static readonly string prefsDir = MakePrefsDir();
+
+	private static string MakePrefsDir() {
+		string dir = Directory.CreateTempSubdirectory("game-tests").FullName;
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(dir, true);
+		return dir;
+	}
+
 	public Game(string prefsPath = null, int seed = 7) {
-		prefs = prefsPath ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+		prefs = prefsPath ?? Path.Combine(prefsDir, Guid.NewGuid() + ".txt");
 		foreach(KeyValuePair<FieldInfo, object> f in gdAtStart) {
 			f.Key.SetValue(null, Copy(f.Value));
 		}

@@ -17,27 +17,20 @@ public class Audio : MonoBehaviour {
 	/// Проиграть звук
 	/// </summary>
 	public void PlaySnd( int id, bool loop ) {
-		AudioSource s = sSource;
 		if(loop) {
-			s = lSource;
+			Play(lSource, id, true);
 		}else {
 			// Зацикленный звук длится до следующего звука
 			lSource.Stop();
+			Play(sSource, id, false);
 		}
-		s.clip = soundsData[id].clip;
-		s.volume = soundsData[id].volume;
-		s.loop = loop;
-		s.Play();
 	}
 	/// <summary>
 	/// Включить или выключить фоновый звук уровня
 	/// </summary>
 	public void ChangeLoopSounds( int level, bool on ) {
 		if(on) {
-			levelSource.clip = soundsData[level].clip;
-			levelSource.volume = soundsData[level].volume;
-			levelSource.loop = true;
-			levelSource.Play();
+			Play(levelSource, level, true);
 		}else {
 			levelSource.Stop();
 		}
@@ -50,6 +43,13 @@ public class Audio : MonoBehaviour {
 		sSource.mute = GD.sndOff == 1;
 		lSource.mute = GD.sndOff == 1;
 		levelSource.mute = GD.sndOff == 1;
+	}
+
+	private void Play( AudioSource s, int id, bool loop ) {
+		s.clip = soundsData[id].clip;
+		s.volume = soundsData[id].volume;
+		s.loop = loop;
+		s.Play();
 	}
 
 	[System.Serializable]

@@ -46,8 +46,6 @@ public class PersControll : MonoBehaviour {
 	private float startPosY;
 	private int curHelp = -1;
 	private float helpStartX;
-	private float minX;
-	private float maxX;
 
 	void Awake () {
 		startPosY = transform.position.y;
@@ -86,8 +84,8 @@ public class PersControll : MonoBehaviour {
 		}else if(Input.GetMouseButton(0)) {
 			targetPositionX = (Input.mousePosition.x / GD.sW - 0.5f) * GD.scW;
 		}
-		minX = -GD.scW / 2f + targetMaxPosX.x + persRadius;
-		maxX = GD.scW / 2f - targetMaxPosX.y - persRadius;
+		float minX = -GD.scW / 2f + targetMaxPosX.x + persRadius;
+		float maxX = GD.scW / 2f - targetMaxPosX.y - persRadius;
 		curPersHPDWallAccel = 1f;
 		if(targetPositionX <= minX || targetPositionX >= maxX) {
 			targetPositionX = Mathf.Clamp(targetPositionX, minX, maxX);

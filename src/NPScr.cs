@@ -49,6 +49,7 @@ public class NPScr : MonoBehaviour {
         {
             LocalUser localUser = NPBinding.GameServices.LocalUser;
             localUser.SignOut(signOutCompletion);
+            _isAuthenticated = false;
         }
     }
 
@@ -73,7 +74,7 @@ public class NPScr : MonoBehaviour {
 
     public void SendAchiev(string achievId, long value) 
     {
-        // Set only by CheackAvaible, so progress is dropped until sign-in succeeds there.
+        // Set by CheackAvaible and cleared by SignOutServices, so progress is dropped while signed out.
         if(_isAuthenticated)
         {
             int steps = NPBinding.GameServices.GetNoOfStepsForCompletingAchievement(achievId);

@@ -889,10 +889,10 @@ public class MoveCamera : MonoBehaviour {
 
                     tempTS.trapType = trapType;
                     tempTS.spriteLength = trapSprite.bounds.size.x;
-                    tempTS.сanHit = true;
+                    tempTS.canHit = true;
                     tempTS.persScr = persScr;
                     tempTS.hittedRotationDir = 0;
-                    tempTS.hittedRottionSpeed = hittedRotationSpeed;
+                    tempTS.hittedRotationSpeed = hittedRotationSpeed;
                     tempTS.persFlyed = false;
                     sprite.gameObject.SetActive(true);
                     sprite.GetComponent<AudioSource>().clip = Camera.main.GetComponent<Audio>().soundsData[19].clip;

@@ -5,10 +5,10 @@ public class TrapScr : MonoBehaviour {
 
 	public int trapType;
 	public float spriteLength;
-	public bool сanHit;
+	public bool canHit;
 	public PersControll persScr;
 	public int hittedRotationDir;
-	public float hittedRottionSpeed;
+	public float hittedRotationSpeed;
 	public bool persFlyed;
 	public Vector2 moveBordersLR;
 	public float moveTrapSpeed;
@@ -56,8 +56,8 @@ public class TrapScr : MonoBehaviour {
 	public void MoveTrap() {
 		if(hittedRotationDir != 0) {
 			// Сбитая преграда улетает вращаясь
-			transform.Rotate(0f, 0f, hittedRotationDir * hittedRottionSpeed * Time.deltaTime);
-			transform.position = new Vector2(transform.position.x + hittedRotationDir * hittedRottionSpeed * Time.deltaTime, transform.position.y);
+			transform.Rotate(0f, 0f, hittedRotationDir * hittedRotationSpeed * Time.deltaTime);
+			transform.position = new Vector2(transform.position.x + hittedRotationDir * hittedRotationSpeed * Time.deltaTime, transform.position.y);
 			return;
 		}
 		switch(trapType) {
@@ -179,13 +179,13 @@ public class TrapScr : MonoBehaviour {
 			hit = persScr.Touches(b);
 			bottom = b.min.y;
 		}
-		if(!сanHit) {
+		if(!canHit) {
 			return;
 		}
 		if(hit) {
 			if(persScr.persLives > 0) {
 				persScr.persLives--;
-				сanHit = false;
+				canHit = false;
 				hittedRotationDir = persScr.transform.position.x < transform.position.x ? 1 : -1;
 				Camera.main.GetComponent<Audio>().PlaySnd(10, false);
 			}else {

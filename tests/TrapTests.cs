@@ -147,7 +147,7 @@ public class TrapTests {
 		g.Do("TapToStart", "wait 30");
 		Assert.False(g.pers.persDeath);
 		Assert.True(g.pers.transform.position.y < y - g.pers.persPosYFix);
-		Assert.True(t.сanHit);
+		Assert.True(t.canHit);
 	}
 
 	[Fact]
@@ -155,7 +155,7 @@ public class TrapTests {
 		g = RunTests.Run(1, 5);
 		TrapScr t = RunTests.FirstTrap(g);
 		RunTests.SteerTo(g, t.transform.position.x);
-		g.Until(() => !t.сanHit);
+		g.Until(() => !t.canHit);
 		Assert.False(g.pers.persDeath);
 		Assert.Equal(0, g.pers.persLives);
 		float x = t.transform.position.x;

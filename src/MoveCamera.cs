@@ -158,13 +158,13 @@ public class MoveCamera : MonoBehaviour {
 
     private void Awake () {
         //рассчитываем границы для спрайтов в странном формате 960 на 1080 - под данный формат подходит размер экрана 7:4 и размер пикселя 1
-        float hingIn960 = Camera.main.orthographicSize * 2 * (GD.sW / GD.sH);
-        float lesDif = (960 - hingIn960) / 2;
+        float widthIn960 = Camera.main.orthographicSize * 2 * (GD.sW / GD.sH);
+        float lesDif = (960 - widthIn960) / 2;
         for (int uI = 0; uI < FonBorders.Length; uI++)
         {
             Vector2 temp = FonBorders[uI];
-            // Each border is raised to at least lesDif. In the example above, a border of 150
-            // becomes 210, while 300 stays 300.
+            // Each border is raised to at least lesDif. With a visible width of 540, lesDif is 210:
+            // a border of 150 becomes 210, while 300 stays 300.
             FonBorders[uI] = new Vector2(temp.x >= lesDif ? temp.x : lesDif, temp.y >= lesDif ? temp.y : lesDif); //не могут быть меньше, чтобы текстуры не выезжали за край
         }
     }
@@ -232,8 +232,7 @@ public class MoveCamera : MonoBehaviour {
             // addFonSprite lowers them again at later levels.
             if (g == null && topFonCont.transform.GetChild(uI).GetComponent<SpriteRenderer>().sortingOrder < 10) //для меню изменяем сортинг лейр
             {
-                SpriteRenderer tempSR = topFonCont.transform.GetChild(uI).GetComponent<SpriteRenderer>();
-                tempSR.sortingOrder += 10;
+                topFonCont.transform.GetChild(uI).GetComponent<SpriteRenderer>().sortingOrder += 10;
             }
         }
         for (uI = 0; uI < trapCont.transform.childCount; uI++)
@@ -516,8 +515,7 @@ public class MoveCamera : MonoBehaviour {
                 sprite.GetComponent<SpriteRenderer>().sprite = topFonSprites[(int)changeF[currentFon].y];
                 if (currentFon >= 2 && sprite.GetComponent<SpriteRenderer>().sortingOrder > 10)
                 {
-                    SpriteRenderer tempSR = sprite.GetComponent<SpriteRenderer>();
-                    tempSR.sortingOrder -= 10;
+                    sprite.GetComponent<SpriteRenderer>().sortingOrder -= 10;
                 }
                 sprite.GetComponent<TopFonScr>().fonNum = (int)changeF[currentFon].y;
             }
@@ -540,8 +538,7 @@ public class MoveCamera : MonoBehaviour {
             sprite.GetComponent<SpriteRenderer>().sprite = topFonSprites[rndInt];
             if(currentFon >=3 && sprite.GetComponent<SpriteRenderer>().sortingOrder > 10)
             {
-                SpriteRenderer tempSR = sprite.GetComponent<SpriteRenderer>();
-                tempSR.sortingOrder -= 10;
+                sprite.GetComponent<SpriteRenderer>().sortingOrder -= 10;
             }
             sprite.GetComponent<TopFonScr>().fonNum = rndInt;
         }

@@ -351,7 +351,7 @@ public class GameControll : MonoBehaviour {
 		// The ratio equals its floor only when numPlays is a multiple of
 		// numPlaysBeforeFullScreenBanner. With 3, the interstitial shows after games 3, 6, 9 and
 		// so on, and only while ads are on.
-		if((float)numPlays / (float)numPlaysBeforeFullScreenBanner == Mathf.Floor((float)numPlays / (float)numPlaysBeforeFullScreenBanner) && GD.addOff == 0) {
+		if((float)numPlays / numPlaysBeforeFullScreenBanner == Mathf.Floor((float)numPlays / numPlaysBeforeFullScreenBanner) && GD.addOff == 0) {
 			Camera.main.GetComponent<AppodealScr>().ShowInterstitial();
 		}
 		// A new record replaces the requested reaction with the happy one. This must run before
